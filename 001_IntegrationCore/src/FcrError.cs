@@ -17,6 +17,7 @@ namespace IntegrationCore
         ReferenceNumberUsed = 7,
         InvalidAcquirer = 8,
         InvalidBlockNumber = 9,
+        ReceiptLimitExceeded = 10,
         CommError = -1
     }
 

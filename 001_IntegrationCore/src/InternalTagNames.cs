@@ -112,7 +112,7 @@ namespace IntegrationCore
         internal const int BankOperations = 0xDF0B;
 
         /// <summary>
-        /// Request: LockKeyboard T(2) inside, 00 FF locks and 00 00 unlocks. No sequence number.
+        /// Request: LockKeyboard B(2) inside, 00 FF locks and 00 00 unlocks. No sequence number.
         /// Reply: ResponseCode.
         /// </summary>
         internal const int DisplayMessage = 0xDF0C;

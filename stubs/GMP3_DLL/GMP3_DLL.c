@@ -12,7 +12,9 @@
  * COMPARAM.timeout is in seconds for pairing and messages and in milliseconds for Client_SendData.
  */
 #include <arpa/inet.h>
+#include <errno.h>
 #include <netinet/in.h>
+#include <poll.h>
 #include <stdlib.h>
 #include <string.h>
 #include <sys/socket.h>
@@ -60,6 +62,19 @@ int GetErrorCode(void)
     return lastError;
 }
 
+/* A connect interrupted by a signal goes on in the background: wait for it and read its result. */
+static int ConnectInterrupted(int sock, int timeoutMs)
+{
+    struct pollfd pfd = { sock, POLLOUT, 0 };
+    int error = 0, polled;
+    socklen_t len = sizeof(error);
+    if (errno != EINTR)
+        return 0;
+    while ((polled = poll(&pfd, 1, timeoutMs)) < 0 && errno == EINTR)
+        ;
+    return polled == 1 && getsockopt(sock, SOL_SOCKET, SO_ERROR, &error, &len) == 0 && error == 0;
+}
+
 /* Sends the request and reads the whole reply into a new buffer; returns 0 or an error code. */
 static int Exchange(const COMPARAM *comParam, const unsigned char *sendBuf, int sendLen,
                     unsigned char **reply, int *replyLen, int timeoutMs)
@@ -86,7 +101,8 @@ static int Exchange(const COMPARAM *comParam, const unsigned char *sendBuf, int 
     setsockopt(sock, SOL_SOCKET, SO_RCVTIMEO, &tv, sizeof(tv));
     setsockopt(sock, SOL_SOCKET, SO_SNDTIMEO, &tv, sizeof(tv));
 
-    if (connect(sock, (struct sockaddr *)&address, sizeof(address)) != 0)
+    /* The host runtime's signals interrupt blocking calls (EINTR); they are waited out. */
+    if (connect(sock, (struct sockaddr *)&address, sizeof(address)) != 0 && !ConnectInterrupted(sock, timeoutMs))
     {
         close(sock);
         return ERR_NO_CONNECTION;
@@ -95,6 +111,8 @@ static int Exchange(const COMPARAM *comParam, const unsigned char *sendBuf, int 
     while (sent < sendLen)
     {
         int n = (int)send(sock, sendBuf + sent, sendLen - sent, MSG_NOSIGNAL);
+        if (n < 0 && errno == EINTR)
+            continue;
         if (n <= 0)
         {
             close(sock);
@@ -105,8 +123,10 @@ static int Exchange(const COMPARAM *comParam, const unsigned char *sendBuf, int 
     shutdown(sock, SHUT_WR);
 
     *reply = malloc(capacity);
-    while ((got = (int)recv(sock, *reply + *replyLen, capacity - *replyLen, 0)) > 0)
+    while ((got = (int)recv(sock, *reply + *replyLen, capacity - *replyLen, 0)) > 0 || (got < 0 && errno == EINTR))
     {
+        if (got < 0)
+            continue;
         *replyLen += got;
         if (*replyLen == capacity)
         {

@@ -49,7 +49,7 @@ Z_FIGURES = [(0xDF20, "all_sale", True), (0xDF21, "cash", True), (0xDF22, "credi
              (0xDF39, "void_sale_total", True)]
 
 OK, INVALID_MESSAGE, OUT_OF_ORDER, NOT_FOUND, WRONG_PASSWORD, ITEM_NOT_FOUND, PAYMENT_NOT_ENOUGH, \
-    REFERENCE_USED, INVALID_ACQUIRER, INVALID_BLOCK = range(10)
+    REFERENCE_USED, INVALID_ACQUIRER, INVALID_BLOCK, RECEIPT_LIMIT_EXCEEDED = range(11)
 
 CENT = Decimal("0.01")
 
@@ -279,6 +279,9 @@ class Register:
         paid += sum((a for _, a in exchanges + others), Decimal(0))
         if not lines or paid < total:
             raise RegisterError(PAYMENT_NOT_ENOUGH)
+        limit = first(settings["other"] or [], RECEIPT_LIMIT, to_amount, 0)
+        if limit and total > limit:
+            raise RegisterError(RECEIPT_LIMIT_EXCEEDED)
 
         cards = []
         for payment in every(parts, BANK_PAYMENT):

@@ -8,7 +8,7 @@ namespace ValneLio.Ingenico
     {
         public static void HandleErrorCode(int errorCode)
         {
-
+            System.Console.WriteLine(DisplayErrorMessage(errorCode));
         }
 
     

@@ -136,7 +136,7 @@ namespace ValneLio.Ingenico
 
                         // StartTicket opens a ticket only when none is open, so every item of this
                         // loop lands on the same receipt.
-                        KalemSatis(amount, qty, departman, urunAdi,barkod);
+                        KalemSatis(amount, qty, departman, barkod, urunAdi);
                         // The total is in hundredths: 1250 × 3 = 3750.
                         islemTutari += ((uint)amount * (uint)qty);
                     }
@@ -533,6 +533,22 @@ namespace ValneLio.Ingenico
         }
         private static void DisplayTransaction(ST_TICKET pTicket, Boolean itemDetail)
         {
+            Console.WriteLine("FIS NO : " + pTicket.FNo + " Z NO : " + pTicket.ZNo);
+            Console.WriteLine("TOPLAM : " + formatAmount(pTicket.TotalReceiptAmount, ECurrency.CURRENCY_TL));
+            Console.WriteLine("ODENEN : " + formatAmount(pTicket.TotalReceiptPayment, ECurrency.CURRENCY_TL));
+            if (itemDetail)
+            {
+                for (int i = 0; i < pTicket.numberOfItemsInThis; i++)
+                {
+                    ST_ITEM item = pTicket.SaleInfo[i];
+                    Console.WriteLine("  " + item.name + " " + item.count + " x " + formatAmount(item.amount, (ECurrency)item.currency));
+                }
+            }
+            for (int i = 0; i < pTicket.numberOfPaymentsInThis; i++)
+            {
+                ST_PAYMENT payment = pTicket.stPayment[i];
+                Console.WriteLine("  ODEME " + (EPaymentTypes)payment.typeOfPayment + " " + formatAmount(payment.payAmount, (ECurrency)payment.payAmountCurrencyCode) + " " + payment.stBankPayment.bankName);
+            }
         }
         /// <summary>
         /// The amount is in hundredths: 1250 gives "12.50 TL".
@@ -540,7 +556,7 @@ namespace ValneLio.Ingenico
         private static string formatAmount(uint amount, ECurrency currency)
         {
             string strAmount = "";
-            strAmount = String.Format("{0}.{1}", amount / 100, amount % 100);
+            strAmount = String.Format("{0}.{1:D2}", amount / 100, amount % 100);
             switch (currency)
             {
                 case ECurrency.CURRENCY_NONE:

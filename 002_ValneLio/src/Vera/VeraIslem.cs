@@ -431,7 +431,7 @@ namespace ValneLio.Vera
     }
 
     /// <summary>
-    /// The settings built here are never added to settingData, and index 3 must parse as a decimal.
+    /// Index 3 must parse as a decimal.
     /// </summary>
     private static void veraDigerAyarBilgileriDoldur(string[] altIslem, ref SettingData settingData)
     {
@@ -441,6 +441,7 @@ namespace ValneLio.Vera
       croSettings.PrinterQuality = Convert.ToInt32(altIslem[2]);
       croSettings.ReceiptLimit = Convert.ToDecimal(altIslem[3]);
       croSettings.StockControl = false;
+      settingData.OtherSettings = croSettings;
     }
     /// <summary>
     /// The ID is the position in the input list plus one, so blank entries leave gaps. For example,
