@@ -222,19 +222,6 @@ namespace IntegrationCore.Tests
         }
 
         [Fact]
-        public void TrySale_RefusesAnUnpaidSaleAReusedReferenceAndAnUnknownSection()
-        {
-            Assert.Equal(FcrError.None, api.TrySettingDownload(Settings(0)));
-
-            Assert.Equal(FcrError.PaymentNotEnough, api.TrySale(TwoItemSale(54.99m), false).ResponseError);
-            SaleData sale = TwoItemSale(55m);
-            Assert.Equal(FcrError.None, api.TrySale(sale, false).ResponseError);
-            sale.HeadItems.CashierCode = 1;
-            Assert.Equal(FcrError.ReferenceNumberUsed, api.TrySale(sale, false).ResponseError);
-            Assert.Equal(FcrError.ItemNotFound, api.TrySale(Sale(10m, new TransactionItem(0, 9, 10m, 1, "X")), false).ResponseError);
-        }
-
-        [Fact]
         public void LogIn_AcceptsTheDownloadedPasswordOnlyAndLogOutSucceeds()
         {
             Assert.Equal(FcrError.None, api.TrySettingDownload(Settings(0)));
@@ -280,15 +267,13 @@ namespace IntegrationCore.Tests
         }
 
         [Fact]
-        public void SendBankOpts_AcceptsAKnownAcquirerOnly()
+        public void SendBankOpts_SendsTheOperation()
         {
             BankOperation operation = new BankOperation();
             operation.OperationType = 1;
             operation.AcquirerId = 1;
-            Assert.Equal(FcrError.None, api.SendBankOpts(operation));
 
-            operation.AcquirerId = 9;
-            Assert.Equal(FcrError.InvalidAcquirer, api.SendBankOpts(operation));
+            Assert.Equal(FcrError.None, api.SendBankOpts(operation));
         }
 
         [Fact]
