@@ -15,7 +15,11 @@ namespace Example
             CoreApi api = CoreApi.CreateInstance("EXAMPLE01", "EXAMPLE", "MODEL1");
 
             PairResult pair = api.PairWithCr("127.0.0.1", port, false);
-            Console.WriteLine("Pair: error {0}, fiscal ID {1}", pair.ErrorCode, pair.FiscalId.TrimEnd('\0'));
+            Console.WriteLine("Pair: error {0}, fiscal ID {1}", pair.ErrorCode, pair.FiscalId?.TrimEnd('\0'));
+            if (pair.ErrorCode != 0)
+            {
+                return 1;
+            }
 
             SettingData settings = new SettingData();
             settings.VatGroups.Add(new CrVatGroup(1, 10));
@@ -35,7 +39,7 @@ namespace Example
             sale.SaleBlock.AddTransactionItem(new TransactionItem(0, 2, 30.00m, 1, "DEFTER"));
             sale.SaleBlock.CashPayment = 55.00m;
 
-            SaleDetails receipt = (SaleDetails)api.TrySale(sale, true);
+            ResultDetails receipt = api.TrySale(sale, true);
             Console.WriteLine("Sale: {0}, receipt {1}, Z {2}, total {3:0.00}, VAT {4:0.00}, cash {5:0.00}",
                 receipt.ResponseError, receipt.DocNo, receipt.ZNo, receipt.SaleAmount, receipt.VatAmount, receipt.CashPayment);
 

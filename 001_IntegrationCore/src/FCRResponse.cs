@@ -43,16 +43,16 @@ namespace IntegrationCore
             return ReadReply(data, dataLength, InternalTagNames.DisplayMessage, null);
         }
 
-        internal SaleDetails ParseSaleRequest(byte[] data, int dataLength)
+        internal ResultDetails ParseSaleRequest(byte[] data, int dataLength)
         {
-            SaleDetails details = new SaleDetails();
+            ResultDetails details = new ResultDetails();
             details.SetResponseError(ReadReply(data, dataLength, InternalTagNames.SaleRequest, (tag, d, i, l) => ReadSaleField(details, tag, d, i, l)));
             return details;
         }
 
-        internal SaleDetails ParseSaleResult(byte[] data, int dataLength)
+        internal ResultDetails ParseSaleResult(byte[] data, int dataLength)
         {
-            SaleDetails details = new SaleDetails();
+            ResultDetails details = new ResultDetails();
             details.SetResponseError(ReadReply(data, dataLength, InternalTagNames.SaleResult, (tag, d, i, l) => ReadSaleField(details, tag, d, i, l)));
             return details;
         }
@@ -113,7 +113,7 @@ namespace IntegrationCore
             return ReadReply(data, dataLength, InternalTagNames.BankOperations, null);
         }
 
-        private static void ReadSaleField(SaleDetails details, int tag, byte[] d, int i, int l)
+        private static void ReadSaleField(ResultDetails details, int tag, byte[] d, int i, int l)
         {
             switch (tag)
             {

@@ -3,26 +3,15 @@ using System.Collections.Generic;
 namespace IntegrationCore
 {
     /// <summary>
-    /// Result of a sale or a sale-result request. The parsers return a SaleDetails, which overrides
-    /// the error pair, so the error reads the same through either type.
+    /// Result of a sale or a sale-result request: the register's reply as a SaleDetails, with the
+    /// receipt's date, totals and ERU number.
     /// </summary>
-    public class ResultDetails
+    public class ResultDetails : SaleDetails
     {
-        private FcrError responseError;
         private System.DateTime receiptDate;
         private decimal saleAmount;
         private decimal vatAmount;
         private int eruNo;
-
-        public virtual FcrError ResponseError
-        {
-            get { return responseError; }
-        }
-
-        internal virtual void SetResponseError(FcrError errorCode)
-        {
-            responseError = errorCode;
-        }
 
         public System.DateTime ReceiptDate
         {

@@ -99,7 +99,7 @@ namespace IntegrationCore
     /// Payment and item lists are created in the constructor and exposed read-only, but they are
     /// mutable. Calling Add on them directly bypasses the count limits of the Add* methods.
     /// </summary>
-    public class SaleDetails : ResultDetails
+    public class SaleDetails
     {
         private const int MAXCNT_BANK_PAY = 5;
         private const int MAXCNT_EXCHANGE_PAY = 4;
@@ -274,14 +274,14 @@ namespace IntegrationCore
         /// <summary>
 		/// Cihaz cevabı sonrası değerlendirilen hata bilgisini döner.
 		/// </summary>
-		public override FcrError ResponseError
+		public FcrError ResponseError
         {
             get { return responseError; }
         }
         /// <summary>
         /// Set only inside the assembly; callers read the result through ResponseError.
         /// </summary>
-        internal override void SetResponseError(FcrError errorCode)
+        internal void SetResponseError(FcrError errorCode)
         {
             this.responseError = errorCode;
         }

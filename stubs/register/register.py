@@ -7,7 +7,7 @@ It is reached through the GMP3_DLL stand-in, or directly by DllOperations.SendRe
 extdev_srv.cr names it. It keeps its state in memory: fiscal ID, Z number, receipt number, sale
 reference number, the settings it was sent, the receipts, the figures of the open and closed days.
 
-    python3 register.py PORT [--fiscal-id ID] [--bank ACQUIRER:NAME ...]
+    python3 register.py PORT
 """
 import argparse
 import datetime
@@ -160,9 +160,9 @@ def new_settings():
 
 
 class Register:
-    def __init__(self, fiscal_id, banks):
-        self.fiscal_id = fiscal_id
-        self.banks = banks
+    def __init__(self):
+        self.fiscal_id = "FI00000001"
+        self.banks = {1: "TEST BANKASI"}
         self.eru_no = 1
         self.z_no = 0
         self.sale_ref = 0
@@ -175,12 +175,7 @@ class Register:
         self.gross_total = Decimal(0)
         self.gross_vat = Decimal(0)
         self.closed_days = {}
-        self.cashier = None
-        self.keyboard_locked = False
-        self.bitmap = None
-        self.logo = b""
-        self.bank_operations = []
-        self.terminal = ""
+        self.bitmap_open = False
 
     def handle(self, request):
         tag, length, index = read_header(request, 0)
@@ -224,7 +219,6 @@ class Register:
 
     # -- identity -------------------------------------------------------------------------------
     def pair(self, parts):
-        self.terminal = first(parts, TERMINAL_SERIAL, to_text, "")
         return text(FISCAL_ID, self.fiscal_id)
 
     def fiscal_reference(self, parts):
@@ -236,7 +230,6 @@ class Register:
         return reply
 
     def display(self, parts):
-        self.keyboard_locked = first(parts, LOCK_KEYBOARD, lambda v: v[-1] == 0xFF, False)
         return b""
 
     # -- sales ----------------------------------------------------------------------------------
@@ -312,7 +305,7 @@ class Register:
         day["all_sale"] += items_total
         day["total"] += total
         day["vat"] += vat_total
-        day["cash"] += payments[CASH]
+        day["cash"] += max(payments[CASH] - (paid - total), Decimal(0))
         day["card"] += payments[CARD_TOTAL]
         day["discount_entry"] += 1 if payments[DISCOUNT] else 0
         day["discount_total"] += payments[DISCOUNT]
@@ -351,7 +344,7 @@ class Register:
             reply += tlv(EXCHANGE_PAY_OLD, b"".join(tlv(tag, value) for tag, value in receipt["old_payment"]))
         for card in receipt["cards"]:
             reply += tlv(BANK_PAYMENT, number(ACQUIRER, 2, card["acquirer"]) + amount(AMOUNT, card["amount"])
-                         + number(INSTALLMENT, 1, card["installment"]) + number(BATCH, 3, self.z_no + 1)
+                         + number(INSTALLMENT, 1, card["installment"]) + number(BATCH, 3, receipt["z_no"])
                          + number(STAN, 3, card["stan"]) + number(PROVISION, 3, card["stan"])
                          + text(CARD_NO, card["card_no"]))
         for currency, value in receipt["exchanges"]:
@@ -475,12 +468,10 @@ class Register:
     def cashier_ops(self, parts):
         cashier_id, password = first(parts, CASHIER_ID, to_number, 0), first(parts, PASSWORD, to_text, "")
         if cashier_id == 0 and password == "":
-            self.cashier = None
             return b""
         cashier = self.settings["cashiers"].get(cashier_id)
         if cashier is None or cashier["password"] != password:
             raise RegisterError(WRONG_PASSWORD)
-        self.cashier = cashier_id
         return b""
 
     # -- other requests -------------------------------------------------------------------------
@@ -493,20 +484,17 @@ class Register:
     def send_bitmap(self, parts):
         block, count = first(parts, BLOCK_NUMBER, to_number, 0), first(parts, BLOCK_COUNT, to_number, 0)
         if block == 1:
-            self.bitmap = b""
-        if self.bitmap is None:
+            self.bitmap_open = True
+        if not self.bitmap_open:
             raise RegisterError(INVALID_BLOCK)
-        self.bitmap += first(parts, BITMAP_DATA, bytes, b"")
         if block >= count:
-            self.logo, self.bitmap = self.bitmap, None
+            self.bitmap_open = False
         return b""
 
     def bank_operation(self, parts):
         acquirer = first(parts, ACQUIRER, to_number, 0)
         if acquirer not in self.banks:
             raise RegisterError(INVALID_ACQUIRER)
-        self.bank_operations.append((first(parts, OPERATION_TYPE, to_number, 0), acquirer,
-                                     first(parts, REFERENCE_NR, to_text, "")))
         return b""
 
 
@@ -540,13 +528,10 @@ def complete(data):
 def main():
     parser = argparse.ArgumentParser(description="Stand-in fiscal register")
     parser.add_argument("port", type=int)
-    parser.add_argument("--fiscal-id", default="FI00000001")
-    parser.add_argument("--bank", action="append", default=[], help="ACQUIRER:NAME (default 1:TEST BANKASI)")
     args = parser.parse_args()
-    banks = dict((int(b.split(":", 1)[0]), b.split(":", 1)[1]) for b in args.bank or ["1:TEST BANKASI"])
     socketserver.TCPServer.allow_reuse_address = True
     with socketserver.TCPServer(("127.0.0.1", args.port), Handler) as server:
-        server.register = Register(args.fiscal_id, banks)
+        server.register = Register()
         print("register listening on 127.0.0.1:%d" % args.port, flush=True)
         server.serve_forever()
 

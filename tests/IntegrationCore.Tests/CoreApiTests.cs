@@ -121,7 +121,7 @@ namespace IntegrationCore.Tests
             Assert.Equal(FcrError.None, api.TrySettingDownload(Settings(60)));
             Assert.Contains("3 Nolu Paket Başarılı Yüklendi", debugTexts);
 
-            SaleDetails sale = (SaleDetails)api.TrySale(Sale(60m, new TransactionItem(60, 0, 0, 1, "")), true);
+            ResultDetails sale = api.TrySale(Sale(60m, new TransactionItem(60, 0, 0, 1, "")), true);
 
             Assert.Equal(FcrError.None, sale.ResponseError);
             Assert.Equal(60m, sale.SaleAmount);
@@ -148,7 +148,7 @@ namespace IntegrationCore.Tests
             saleData.SaleBlock.CardTotalPayment = 55m;
             saleData.SaleBlock.AddBankPayment(new BankPayment(1, 55m, 3, 0, 0, 0));
 
-            SaleDetails sale = (SaleDetails)api.TrySale(saleData, true);
+            ResultDetails sale = api.TrySale(saleData, true);
 
             Assert.Equal(FcrError.None, sale.ResponseError);
             Assert.Equal(55m, sale.SaleAmount);
@@ -168,7 +168,7 @@ namespace IntegrationCore.Tests
             saleData.SaleBlock.AddOtherPayment(new OtherPayment(2, 5m));
             api.TrySale(saleData, false);
 
-            SaleDetails sale = (SaleDetails)api.TrySaleResult(saleData.HeadItems, saleData.RefNumber);
+            ResultDetails sale = api.TrySaleResult(saleData.HeadItems, saleData.RefNumber);
 
             Assert.Equal(FcrError.None, sale.ResponseError);
             Assert.Equal(1, sale.DocNo);
@@ -284,7 +284,7 @@ namespace IntegrationCore.Tests
             Assert.Equal(FcrError.None, api.SendBulk(Settings(30).Products, 7));
 
             Assert.Equal(7, api.GetFiscalReference().ProductVersion);
-            Assert.Equal(30m, ((SaleDetails)api.TrySale(Sale(30m, new TransactionItem(30, 0, 0, 1, "")), true)).SaleAmount);
+            Assert.Equal(30m, api.TrySale(Sale(30m, new TransactionItem(30, 0, 0, 1, "")), true).SaleAmount);
         }
 
         [Fact]
@@ -335,7 +335,7 @@ namespace IntegrationCore.Tests
 
             Assert.Equal(FcrError.CommError, api.KeyLock(true));
             Assert.Equal(FcrError.CommError, api.LogOut());
-            Assert.Equal(FcrError.CommError, api.TrySale(new SaleData(), false).ResponseError);
+            Assert.Equal(FcrError.CommError, ((SaleDetails)api.TrySale(new SaleData(), false)).ResponseError);
             Assert.Equal(1, api.PairWithCr("127.0.0.1", register.Port, false).ErrorCode);
         }
 
