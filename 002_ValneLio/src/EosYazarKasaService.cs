@@ -1,6 +1,7 @@
 using IntegrationCore;
 using System;
 using System.ComponentModel;
+using System.Configuration;
 using System.Configuration.Install;
 using System.Linq;
 using System.Net;
@@ -15,7 +16,10 @@ namespace ValneLio
     {
 
         private const int listenPort = 11000;
+        // Addresses, separated by ';', whose requests are answered; the rest are ignored.
+        private static readonly string[] izinliAdresler = (ConfigurationManager.AppSettings["IzinliAdresler"] ?? "127.0.0.1").Split(';');
         private System.Threading.Thread _thread;
+        private UdpClient listener;
 
         private System.Threading.ManualResetEvent _shutdownEvent = new System.Threading.ManualResetEvent(false);
 
@@ -47,6 +51,11 @@ namespace ValneLio
         protected override void OnStop()
         {
             _shutdownEvent.Set();
+            // Closing the socket ends the listener's blocked Receive.
+            if (listener != null)
+            {
+                listener.Close();
+            }
 
             // Block and wait for the thread to finish, but not forever.
             if (!_thread.Join(3000))
@@ -58,7 +67,7 @@ namespace ValneLio
         public void StartListener()
         {
             bool done = false;
-            UdpClient listener = new UdpClient(listenPort);
+            listener = new UdpClient(listenPort);
             IPEndPoint groupEP = new IPEndPoint(IPAddress.Any, listenPort);
             try
             {
@@ -68,7 +77,18 @@ namespace ValneLio
                     string ipAd = groupEP.ToString();
                     string []ips = ipAd.Split(':');
                     ipAd = ips[0];
-                    PortDinle(Encoding.ASCII.GetString(received_byte_array, 0, received_byte_array.Length),ipAd);
+                    if (Array.IndexOf(izinliAdresler, ipAd) < 0)
+                    {
+                        continue;
+                    }
+                    try
+                    {
+                        PortDinle(Encoding.ASCII.GetString(received_byte_array, 0, received_byte_array.Length),ipAd);
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine(e.ToString());
+                    }
 
                     Console.WriteLine("Received broadcast from {0} :\n {1}\n",
                       groupEP.ToString(),
@@ -146,13 +166,15 @@ namespace ValneLio
 
         private static void SonucGonder(string ipAdress, string sonuc)
         {
-            Socket sock = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-            IPAddress broadcast = IPAddress.Parse(ipAdress);
+            using (Socket sock = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
+            {
+                IPAddress broadcast = IPAddress.Parse(ipAdress);
 
-            byte[] sendbuf = Encoding.ASCII.GetBytes(sonuc);
-            IPEndPoint ep = new IPEndPoint(broadcast, 11100);
+                byte[] sendbuf = Encoding.ASCII.GetBytes(sonuc);
+                IPEndPoint ep = new IPEndPoint(broadcast, 11100);
 
-            sock.SendTo(sendbuf, ep);
+                sock.SendTo(sendbuf, ep);
+            }
             Console.WriteLine("Message sent to the broadcast address");
         }
 

@@ -96,9 +96,35 @@ namespace ValneLio.Tests
             Assert.Equal(answer, Send(message));
         }
 
+        [Fact]
+        public void Service_IgnoresASenderThatIsNotAllowed()
+        {
+            IPEndPoint other = new IPEndPoint(IPAddress.Parse("127.0.0.2"), 11100);
+            using (UdpClient otherAnswers = new UdpClient(other))
+            using (UdpClient sender = new UdpClient(new IPEndPoint(other.Address, 0)))
+            {
+                otherAnswers.Client.ReceiveTimeout = 1000;
+                byte[] data = Encoding.ASCII.GetBytes("VERSION");
+                sender.Send(data, data.Length, new IPEndPoint(IPAddress.Loopback, 11000));
+
+                Assert.Throws<SocketException>(() => otherAnswers.Receive(ref other));
+            }
+        }
+
+        [Fact]
+        public void Service_KeepsAnsweringAfterAMessageThatFails()
+        {
+            answers.Client.ReceiveTimeout = 1000;
+            TrySend("VERA;100@SN001@MODEL1@FIRMA@87654321@12345678@1@127.0.0.1@X@@@");
+            answers.Client.ReceiveTimeout = 60000;
+
+            Assert.Equal("VERSION@1.0.0.2", Send("VERSION"));
+        }
+
         [Theory]
         [InlineData(VeraCashSale, "VERA@E@HATA@100")]
         [InlineData("INGENICO;1;LE1@@0&1&10&1&A", "INGENICO@B@HATA@100")]
+        [InlineData("INGENICO;100@SN001", "INGENICO@E@HATA@100")]
         public void Service_RefusesACallBeforePairing(string message, string answer)
         {
             Assert.Equal(answer, Send(message));
@@ -115,6 +141,7 @@ namespace ValneLio.Tests
         {
             VeraPair();
 
+            Assert.StartsWith("VERA@B@OK@Bilgi", Send(VeraSettings.Substring(0, VeraSettings.LastIndexOf('@') + 1)));
             Assert.StartsWith("VERA@B@OK@Bilgi", Send(VeraSettings));
             Assert.Equal("VERA@S@HATA@ReceiptLimitExceeded@UUID-2", Send("VERA;1;UUID-2@@1&150&1&PASTA&A"));
         }
@@ -231,6 +258,7 @@ namespace ValneLio.Tests
             string answer = Send("INGENICO;1;LE42@@0&2&12.05&8690000000001&EKMEK;1&1&30&8690000000002&DEFTER");
 
             Assert.Matches("^INGENICO@S@OK@[0-9]+@[0-9]+@TOPLAM : 54.10 TL\r?\nKALAN : 0.00 TL@LE42$", answer);
+            Assert.Matches("TOPLAM : 10.00 TL\r?\nKALAN : 0.00 TL@LE46$", Send("INGENICO;1;LE46@@0&1&10&8690000000001&EKMEK;12&1&30&8690000000002&DEFTER"));
         }
 
         [Fact]

@@ -210,7 +210,7 @@ namespace ValneLio.Ingenico {
         public const string APP_ERR_GMP3_INVALID_DATE_TIME = "APP_ERR_GMP3_INVALID_DATE_TIME";
         public const string APP_ERR_GMP3_MISSING_TDES_KEY = "APP_ERR_GMP3_MISSING_TDES_KEY";
         public const string APP_ERR_GMP3_INVALID_KCV = "APP_ERR_GMP3_INVALID_KCV";
-        public const string APP_ERR_GMP3_UNDEFINED_STATUS = "";
+        public const string APP_ERR_GMP3_UNDEFINED_STATUS = "APP_ERR_GMP3_UNDEFINED_STATUS";
         public const string APP_ERR_GMP3_TIMEOUT = "APP_ERR_GMP3_TIMEOUT";
         public const string APP_ERR_GMP3_CERTIFICATE = "APP_ERR_GMP3_CERTIFICATE";
         public const string APP_ERR_GMP3_VERIFY = "APP_ERR_GMP3_VERIFY";

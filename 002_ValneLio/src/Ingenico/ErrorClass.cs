@@ -14,9 +14,7 @@ namespace ValneLio.Ingenico
     
         /// <summary>
         /// Maps database result codes to names. Codes 0 to 26, 100 and 101 have entries, and
-        /// anything else falls through to the shared fallback text. Code 1 returns that same
-        /// fallback text, so a caller cannot tell code 1 apart from an unlisted code by the
-        /// returned string.
+        /// anything else falls through to the shared fallback text.
         /// </summary>
         private static string DisplayDBErrorMessage(int errorCode)
         {
@@ -25,7 +23,7 @@ namespace ValneLio.Ingenico
                 // Zero is the only success entry here. The row and done codes further down are not
                 // errors either, so callers should not treat every non-zero code as a failure.
                 case (0): return "SQLITE_OK";
-                case (1): return "Hata Kodu Bulunamadı...";
+                case (1): return "SQLITE_ERROR";
                 case (2): return "SQLITE_ERR_INTERNAL";
                 case (3): return "SQLITE_ERR_PERM";
                 case (4): return "SQLITE_ERR_ABORT";

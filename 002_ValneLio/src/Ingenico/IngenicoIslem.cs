@@ -22,7 +22,7 @@ namespace ValneLio.Ingenico
 
         /// <summary>
         /// Expects exactly 12 fields. Any other count discards the current settings, and Islem then
-        /// answers every non-pairing call with HATA@100. Fields 0, 4, 6, 7 and 8 are not read.
+        /// answers every call with HATA@100. Fields 0, 4, 6, 7 and 8 are not read.
         /// Pairing status always starts false.
         /// </summary>
         public static void SetIngenicoInfo(String[] info)
@@ -61,6 +61,10 @@ namespace ValneLio.Ingenico
                 if (ingenicoInfo == null)
                 {
                     SetIngenicoInfo(islemler);
+                }
+                if (ingenicoInfo == null)
+                {
+                    return "INGENICO@E@HATA@100";
                 }
                 return Pair();
             }
@@ -135,10 +139,10 @@ namespace ValneLio.Ingenico
                         String urunAdi = splitpart[4];
 
                         // StartTicket opens a ticket only when none is open, so every item of this
-                        // loop lands on the same receipt.
-                        KalemSatis(amount, qty, departman, barkod, urunAdi);
+                        // loop lands on the same receipt. Only items the device sold are paid for.
                         // The total is in hundredths: 1250 × 3 = 3750.
-                        islemTutari += ((uint)amount * (uint)qty);
+                        if (KalemSatis(amount, qty, departman, barkod, urunAdi) == EGmpErrors.GMPErrNone)
+                            islemTutari += ((uint)amount * (uint)qty);
                     }
                 }
 
@@ -230,10 +234,10 @@ namespace ValneLio.Ingenico
             }
         }
         /// <summary>
-        /// Sells one line on the current ticket. Nothing is returned; errors only go to
+        /// Sells one line on the current ticket and returns the device's result; errors also go to
         /// ErrorClass.HandleErrorCode.
         /// </summary>
-        private static void KalemSatis(int SatisFiyat, int SatisMiktar, int departman, string barkod,string urunAdi)
+        private static int KalemSatis(int SatisFiyat, int SatisMiktar, int departman, string barkod,string urunAdi)
         {
             int err;
             ushort cCurrencyId = (ushort)ECurrency.CURRENCY_TL;
@@ -249,7 +253,7 @@ namespace ValneLio.Ingenico
 
             err = StartTicket(ETransactionFiscalType.TRANSACTION_FISCAL_TYPE_SALE, TTicketType.TSale);
             if (err != EGmpErrors.GMPErrNone)
-                return;
+                return err;
 
             if (WinAPIs.FiscalPrinter_GetHandle() == 0)
             {
@@ -276,6 +280,7 @@ namespace ValneLio.Ingenico
                 DisplayTransaction(m_stTicket, false);
                 ErrorClass.HandleErrorCode(err);
             }
+            return err;
         }
         /// <summary>
         /// Does nothing when a device handle is already open, so within a sale only the first item
@@ -293,9 +298,9 @@ namespace ValneLio.Ingenico
                     Array.Clear(m_uniqueId, 0, m_uniqueId.Length);
 
                 // CheckCihazStatus returns true after reloading or voiding a pending transaction,
-                // and the header is then attempted again through recursion.
+                // and the header is then attempted again through recursion, whose result is returned.
                 if (CheckCihazStatus())
-                    StartTicket(transactionFiscalType, ticketType);
+                    return StartTicket(transactionFiscalType, ticketType);
                 else
                 {
                     err = WinAPIs.FiscalPrinter_TicketHeader(transactionFiscalType, ticketType, TIMEOUT_DEFAULT);

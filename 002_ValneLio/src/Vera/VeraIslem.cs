@@ -125,7 +125,7 @@ namespace ValneLio.Vera
         }
         //DİGER AYAR TANIMLARI
         altIslem = islemler[8].Split(';');
-        if(altIslem.Length > 0){
+        if(altIslem.Length > 3){
           veraDigerAyarBilgileriDoldur(altIslem, ref settingData);
         }
         // Settings are downloaded in one call after every section is filled; a register reporting
@@ -244,12 +244,13 @@ namespace ValneLio.Vera
         {
 		  int counter = 0;
 	      fiscalRef = veraCoreApi.GetFiscalReference();
-		  // GetFiscalReference can return null right after a sale; this polls up to 25 more times
-		  // with no delay. If all 25 attempts fail, fiscalRef is still null and the next line
+		  // GetFiscalReference can return null right after a sale; this polls up to 25 more times,
+		  // 200 ms apart. If all 25 attempts fail, fiscalRef is still null and the next line
 		  // throws.
 		  while(fiscalRef == null && counter < 25)
 		  {
 			  counter++;
+			  System.Threading.Thread.Sleep(200);
 			  fiscalRef = veraCoreApi.GetFiscalReference();
 		  }
 		  cevap = fiscalRef.SaleReferenceNr.ToString() + "@" + fiscalRef.LastZNo.ToString() + "@";
