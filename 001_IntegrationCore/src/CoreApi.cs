@@ -222,9 +222,9 @@ namespace IntegrationCore
             //do we want the result?
             if (FcrError.None == response.ResponseError)
             {
-                // Polls the sale result every 500 ms with no limit. It returns only when the
-                // register reports no error, so an unreachable device blocks this call
-                // indefinitely.
+                // Polls the sale result every 500 ms until the register reports no error, the
+                // register cannot be reached (CommError), or 100 polls have failed; the last reply
+                // is returned.
                 if (waitUntilSaleResult)
                 {
                     //waiting until the result of the ticket
@@ -233,15 +233,16 @@ namespace IntegrationCore
                     // the call.
                     headBlock.CashierCode = 1;
                     response = null;
+                    int tries = 0;
 
 
                     do
                     {
                         response = TrySaleResult(headBlock, saleData.RefNumber);
-                        if (response != null && FcrError.None == response.ResponseError) { break; }
+                        if (response != null && (FcrError.None == response.ResponseError || FcrError.CommError == response.ResponseError)) { break; }
                         System.Threading.Thread.Sleep(500);
                     }
-                    while (true);
+                    while (++tries < 100);
                 }
             }
 
@@ -742,14 +743,12 @@ namespace IntegrationCore
 
 
             FCRRequest request = new FCRRequest();
-            // The sequence number is copied into the request once, before the loop, so every block
-            // carries the same sequence number even though the counter keeps advancing.
-            request.Sequence = sequenceNr;
             request.SystemDate = DateTime.Now;
 
             do
             {
-
+                // Each block carries its own sequence number.
+                request.Sequence = sequenceNr;
 
                 List<byte> sendData = request.PrepareSendBitmap(blockNr, blockTotalCount, fileData);
 
@@ -828,7 +827,7 @@ namespace IntegrationCore
             byte[] recvData = DllOperations.Instance().SendBulkData(sendData.ToArray(), out errorCode, false);
 
 
-            if (0 == errorCode)
+            if (0 == errorCode && recvData != null)
             {
                 tranText = UtilGMP.DefaultEncoding.GetString(recvData);
             }

@@ -469,7 +469,7 @@ namespace IntegrationCore
             foreach (byte bt in resPacket)
             {
                 strLine += string.Format("{0:X2}", bt) + " ";
-                if (strLine.Length >= 2 * byteInLine)
+                if (strLine.Length >= 3 * byteInLine)
                 {
                     debugList.Add(strLine);
                     strLine = "";

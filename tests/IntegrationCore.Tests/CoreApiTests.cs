@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -158,6 +159,12 @@ namespace IntegrationCore.Tests
             Assert.Equal(1, card.AcquirerId);
             Assert.Equal(3, card.Installment);
             Assert.EndsWith("0001", card.CardNo);
+
+            SaleData offline = TwoItemSale(55m);
+            api.OnDebugText += text => register.Dispose();
+            Task<ResultDetails> waiting = Task.Run(() => api.TrySale(offline, true));
+            Assert.True(waiting.Wait(10000));
+            Assert.Equal(FcrError.CommError, waiting.Result.ResponseError);
         }
 
         [Fact]
@@ -247,9 +254,12 @@ namespace IntegrationCore.Tests
         {
             string path = Path.GetTempFileName();
             File.WriteAllBytes(path, new byte[1500]);
+            List<string> sequences = new List<string>();
+            api.OnDebugTlv += lines => sequences.Add(Regex.Match(string.Concat(lines), "^DF 09 (?:.. ){1,3}01 03 (.. .. ..)").Groups[1].Value);
 
             Assert.Equal(FcrError.None, api.SendGraphicsLogo(path));
             Assert.Contains("2 Nolu Paket Başarılı Yüklendi", debugTexts);
+            Assert.Equal(new[] { "00 00 01", "00 00 02" }, sequences);
             File.Delete(path);
         }
 
