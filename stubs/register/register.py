@@ -2,7 +2,7 @@
 """Stand-in for the fiscal cash register that IntegrationCore talks to; it is not the device.
 
 A small TCP server on 127.0.0.1 that reads the TLV requests of FCRRequest (their layout is written
-in 001_IntegrationCore/src/InternalTagNames.cs) and answers in the layout that FCRResponse reads.
+in IntegrationCore/src/InternalTagNames.cs) and answers in the layout that FCRResponse reads.
 It is reached through the GMP3_DLL stand-in, or directly by DllOperations.SendRecvSim when the file
 extdev_srv.cr names it. It keeps its state in memory: fiscal ID, Z number, receipt number, sale
 reference number, the settings it was sent, the receipts, the figures of the open and closed days.
