@@ -168,10 +168,10 @@ namespace ValneLio
         {
             using (Socket sock = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
             {
-                IPAddress broadcast = IPAddress.Parse(ipAdress);
+                IPAddress adres = IPAddress.Parse(ipAdress);
 
                 byte[] sendbuf = Encoding.ASCII.GetBytes(sonuc);
-                IPEndPoint ep = new IPEndPoint(broadcast, 11100);
+                IPEndPoint ep = new IPEndPoint(adres, 11100);
 
                 sock.SendTo(sendbuf, ep);
             }

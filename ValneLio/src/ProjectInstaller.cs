@@ -15,7 +15,7 @@ namespace ValneLio
         /// Its ServiceName must match the name the service registers at runtime, or the installed
         /// entry will not start.
         /// </summary>
-        private ServiceInstaller WelvotroYazarKasaServeiceInstaller;
+        private ServiceInstaller WelvotroYazarKasaServiceInstaller;
 
         private readonly IContainer components = null;
 
@@ -43,19 +43,19 @@ namespace ValneLio
         private void InitializeComponent()
         {
             this.ValneLioProcessInstaller = new System.ServiceProcess.ServiceProcessInstaller();
-            this.WelvotroYazarKasaServeiceInstaller = new System.ServiceProcess.ServiceInstaller();
+            this.WelvotroYazarKasaServiceInstaller = new System.ServiceProcess.ServiceInstaller();
 
 
             this.ValneLioProcessInstaller.Account = System.ServiceProcess.ServiceAccount.LocalSystem;
             this.ValneLioProcessInstaller.Password = null;
             this.ValneLioProcessInstaller.Username = null;
 
-            this.WelvotroYazarKasaServeiceInstaller.Description = "Welvotro İle YazarKasa Arasında Bağlantı Kurar Versiyon No:1.0.0.2";
-            this.WelvotroYazarKasaServeiceInstaller.ServiceName = "EosYazarKasaService";
-            this.WelvotroYazarKasaServeiceInstaller.StartType = ServiceStartMode.Automatic;
+            this.WelvotroYazarKasaServiceInstaller.Description = "Welvotro İle YazarKasa Arasında Bağlantı Kurar Versiyon No:1.0.0.2";
+            this.WelvotroYazarKasaServiceInstaller.ServiceName = "EosYazarKasaService";
+            this.WelvotroYazarKasaServiceInstaller.StartType = ServiceStartMode.Automatic;
             this.Installers.AddRange(new Installer[] {
             this.ValneLioProcessInstaller,
-            this.WelvotroYazarKasaServeiceInstaller});
+            this.WelvotroYazarKasaServiceInstaller});
 
         }
 
