@@ -76,8 +76,8 @@ namespace ValneLio.Ingenico
             String sonuc = "";
             uint islemTutari = 0;
 
-            ushort cCurrencyId = ((Int32)ECurrency.CURRENCY_TL);
-            uint typeOfPayment = 1;//cash payment initial value
+            ushort cCurrencyId = (ushort)ECurrency.CURRENCY_TL;
+            uint typeOfPayment = (uint)EPaymentTypes.PAYMENT_CASH_TL;//cash payment initial value
             uint cashPaymentType = 0;
 
             #region islemler
@@ -88,9 +88,8 @@ namespace ValneLio.Ingenico
                 int err = ZRaporuAl();
                 if (err == EGmpErrors.GMPErrNone)
                 {
-                    string[] departmanlar = null;
                     // islemler[1] holds department entries of three '&' fields, separated by ';'.
-                    departmanlar = islemler[1].Split(';');
+                    string[] departmanlar = islemler[1].Split(';');
                     err = DepartmanTanimla(departmanlar);
                 }
 
@@ -98,14 +97,14 @@ namespace ValneLio.Ingenico
             }
             if (islemTipi == 1)//Departmanlari Sat
             {
-                typeOfPayment = 1;
+                typeOfPayment = (uint)EPaymentTypes.PAYMENT_CASH_TL;
                 cashPaymentType = 0;
             }
             else if (islemTipi == 2)//V.P. ile Departmanlari Sat
             {
                 // This value must match one of the EPaymentTypes cases in GetPayment; otherwise
                 // GetPayment answers with its undefined payment type message.
-                typeOfPayment = 4;
+                typeOfPayment = (uint)EPaymentTypes.PAYMENT_BANKING_CARD;
                 cashPaymentType = Convert.ToUInt32(islemler[3]);
             }
             else if (islemTipi == 3)//Z Raporu Al
@@ -244,10 +243,9 @@ namespace ValneLio.Ingenico
             byte unitType = (byte)EItemUnitTypes.ITEM_NUMBER;
 
 
-            uint miktar = 0;
-            miktar = Convert.ToUInt32(SatisMiktar);
+            uint miktar = Convert.ToUInt32(SatisMiktar);
             // Zero precision means the count is in whole units.
-            byte priceDecPrecition = 0;
+            byte countPrecision = 0;
             ST_TICKET m_stTicket = new ST_TICKET();
             ST_ITEM stItem = new ST_ITEM();
 
@@ -268,7 +266,7 @@ namespace ValneLio.Ingenico
             stItem.count = miktar;
             stItem.unitType = unitType;
             stItem.pluPriceIndex = 0;
-            stItem.countPrecition = priceDecPrecition;
+            stItem.countPrecition = countPrecision;
             stItem.name = urunAdi;
             stItem.barcode = barkod;
 
@@ -560,8 +558,7 @@ namespace ValneLio.Ingenico
         /// </summary>
         private static string formatAmount(uint amount, ECurrency currency)
         {
-            string strAmount = "";
-            strAmount = String.Format("{0}.{1:D2}", amount / 100, amount % 100);
+            string strAmount = String.Format("{0}.{1:D2}", amount / 100, amount % 100);
             switch (currency)
             {
                 case ECurrency.CURRENCY_NONE:
@@ -662,7 +659,7 @@ namespace ValneLio.Ingenico
             // The password goes into a fixed 13-byte supervisor buffer, zero-padded after the
             // text.
             functionParameters.supervisor = new byte[13];
-            Array.Copy(System.Text.UTF8Encoding.Default.GetBytes(supervisor), functionParameters.supervisor, supervisor.Length);
+            Array.Copy(System.Text.Encoding.Default.GetBytes(supervisor), functionParameters.supervisor, supervisor.Length);
 
             err = WinAPIs.FiscalPrinter_FunctionReports((int)func, ref functionParameters, 120000);//wait for 2 minutes
 
