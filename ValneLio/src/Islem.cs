@@ -92,7 +92,7 @@ public class gmpTagList : IEnumerable
 
     IEnumerator IEnumerable.GetEnumerator()
     {
-        return (IEnumerator)GetEnumerator();
+        return GetEnumerator();
     }
 
     /// <summary>

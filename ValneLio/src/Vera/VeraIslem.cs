@@ -219,7 +219,7 @@ namespace ValneLio.Vera
           // The card type is parsed, so index 3 must be numeric even though the value is not used
           // further.
           int kartTipi = Convert.ToInt32(islemler[3]);
-          BankPayment bp = new BankPayment();;
+          BankPayment bp = new BankPayment();
           bp.Amount = tutar;
           bp.Installment = 0;
           saleDetails.BankPayments.Add(bp);
@@ -240,7 +240,7 @@ namespace ValneLio.Vera
 
         // On success the reply is "VERA@S@OK@<refNo>@<lastZNo>@<receipt text>". In both cases the
         // document UUID, the third ';' field of index 0, is appended.
-        if((result as SaleDetails).ResponseError == FcrError.Success)
+        if(result.ResponseError == FcrError.Success)
         {
 		  int counter = 0;
 	      fiscalRef = veraCoreApi.GetFiscalReference();
@@ -259,7 +259,7 @@ namespace ValneLio.Vera
 		  cevap += veraResultToString(result);
           cevap = "VERA@S@OK@" + cevap;
         }else{
-          cevap = "VERA@S@HATA@" + (result as SaleDetails).ResponseError;
+          cevap = "VERA@S@HATA@" + result.ResponseError;
         }
 		//belge uuid değeri
 		string[] belgeBilgi = islemler[0].Split(';');
@@ -294,11 +294,11 @@ namespace ValneLio.Vera
         {
           FiscalReference fiscalRef = veraCoreApi.GetFiscalReference();
           ResultDetails result = veraFisSonucuGetir(fisNo, fiscalRef);
-          if((result as SaleDetails).ResponseError == FcrError.Success)
+          if(result.ResponseError == FcrError.Success)
           {
             cevap = veraResultToString(result);
           }else{
-              cevap = "VERA@B@HATA@" + (result as SaleDetails).ResponseError;
+              cevap = "VERA@B@HATA@" + result.ResponseError;
           }
         }
         else
@@ -590,11 +590,10 @@ namespace ValneLio.Vera
 
 
     /// <summary>
-    /// The result is cast to SaleDetails without a check. Anything other than a successful sale
-    /// gives an empty string.
+    /// Anything other than a successful sale gives an empty string.
     /// </summary>
     private static string veraResultToString(ResultDetails resultDetails){
-      if(resultDetails == null || ((SaleDetails)resultDetails).ResponseError != FcrError.Success)
+      if(resultDetails == null || resultDetails.ResponseError != FcrError.Success)
       {
         return "";
       }
@@ -602,19 +601,19 @@ namespace ValneLio.Vera
       sb.Append(string.Format("TARIH : {0:dd.MM.yyyy}\n", resultDetails.ReceiptDate));
       sb.Append(string.Format("SAAT : {0:HH:mm}\n", resultDetails.ReceiptDate));
       // D4 zero-pads the number, so receipt 7 prints as 0007.
-      sb.Append(string.Format("FIS NO : {0:D4}\n", ((SaleDetails)resultDetails).DocNo));
+      sb.Append(string.Format("FIS NO : {0:D4}\n", resultDetails.DocNo));
       sb.Append(string.Format("\n"));
 
-      sb.Append(string.Format("ARA. INDIRIM: {0:0.00}\n", ((SaleDetails)resultDetails).SubtotalDiscount));
+      sb.Append(string.Format("ARA. INDIRIM: {0:0.00}\n", resultDetails.SubtotalDiscount));
       sb.Append(string.Format("TOPLAM : {0:0.00}\n", resultDetails.SaleAmount));
       sb.Append(string.Format("KDV : {0:0.00}\n", resultDetails.VatAmount));
-      sb.Append(string.Format("NAKIT : {0:0.00}\n", ((SaleDetails)resultDetails).CashPayment));
-      sb.Append(string.Format("KART : {0:0.00}\n", ((SaleDetails)resultDetails).CardTotalPayment));
-      if(((SaleDetails)resultDetails).BankPayments != null)
+      sb.Append(string.Format("NAKIT : {0:0.00}\n", resultDetails.CashPayment));
+      sb.Append(string.Format("KART : {0:0.00}\n", resultDetails.CardTotalPayment));
+      if(resultDetails.BankPayments != null)
       {
-          for (int i = 0; i < ((SaleDetails)resultDetails).BankPayments.Count; i++)
+          for (int i = 0; i < resultDetails.BankPayments.Count; i++)
           {
-            var bp = ((SaleDetails)resultDetails).BankPayments[i];
+            var bp = resultDetails.BankPayments[i];
             sb.Append(string.Format(" Banka Id : {0:D3}\n", bp.AcquirerId));
             sb.Append(string.Format(" Tutar : {0:0.00}\n", bp.Amount));
             sb.Append(string.Format(" Kart No : {0}\n", bp.CardNo));
@@ -623,22 +622,22 @@ namespace ValneLio.Vera
       }
       // ExchangePayOld is set non-null before every sale, so this block always prints for sales
       // made here.
-      if(((SaleDetails)resultDetails).ExchangePayOld != null)
+      if(resultDetails.ExchangePayOld != null)
       {
-        sb.Append(string.Format("DOVIZ : {0:0.00}\n",((SaleDetails)resultDetails).ExchangePayOld.Amount));
-        for (int i = 0; i < ((SaleDetails)resultDetails).ExchangePayments.Count; i++)
+        sb.Append(string.Format("DOVIZ : {0:0.00}\n",resultDetails.ExchangePayOld.Amount));
+        for (int i = 0; i < resultDetails.ExchangePayments.Count; i++)
         {
-            ExchangePayment ep = ((SaleDetails)resultDetails).ExchangePayments[i];
+            ExchangePayment ep = resultDetails.ExchangePayments[i];
             sb.Append(string.Format(" Doviz Id : {0:D3}\n", ep.CurrencyId));
             sb.Append(string.Format(" Tutar : {0:0.00}\n", ep.Amount));
         }
       }
-      if (((SaleDetails)resultDetails).OtherPayments != null)
+      if (resultDetails.OtherPayments != null)
       {
           decimal total = 0;
-          for (int i = 0; i < ((SaleDetails)resultDetails).OtherPayments.Count; i++)
+          for (int i = 0; i < resultDetails.OtherPayments.Count; i++)
           {
-              OtherPayment op = ((SaleDetails)resultDetails).OtherPayments[i];
+              OtherPayment op = resultDetails.OtherPayments[i];
               sb.Append(string.Format(" Diger Odeme Id : {0:D3}\n", op.Id));
               sb.Append(string.Format(" Tutar : {0:0.00}\n", op.Amount));
               total += op.Amount;
@@ -648,7 +647,7 @@ namespace ValneLio.Vera
 
       sb.Append(string.Format("\n"));
 
-      sb.Append(string.Format("Z NO : {0:D4}\n", ((SaleDetails)resultDetails).ZNo));
+      sb.Append(string.Format("Z NO : {0:D4}\n", resultDetails.ZNo));
       sb.Append(string.Format("EKU NO : {0:D4}\n", resultDetails.EruNo));
       return sb.ToString();
     }
@@ -668,8 +667,7 @@ namespace ValneLio.Vera
       headBlock.CashierCode = Convert.ToInt32(veraVendorInfo.KasaNo);
       headBlock.MerchantCode = Convert.ToInt32(veraVendorInfo.IsyeriNo);
       headBlock.TerminalCode = Convert.ToInt32(veraVendorInfo.TerminalNo);
-      ResultDetails resultDetails = veraCoreApi.TrySaleResult(headBlock, FisID);
-      return resultDetails;
+      return veraCoreApi.TrySaleResult(headBlock, FisID);
     }
 
     /// <summary>
