@@ -48,7 +48,7 @@ namespace IntegrationCore
             dtList.AddRange(HexToByteArray(dateTag)); // tarih
 
             // tag uzunluğu 3 (YYAAGG)
-            dtList.Add((byte)3);
+            dtList.Add(3);
 
             dtList.AddRange(ConvertIntToBCD(dtToConvert.Date.Year, 1)); // Yıl
             dtList.AddRange(ConvertIntToBCD(dtToConvert.Date.Month, 1)); // ay
@@ -57,7 +57,7 @@ namespace IntegrationCore
             dtList.AddRange(HexToByteArray(timeTag)); // saat
 
             // tag uzunluğu 3 (HHMMSS)
-            dtList.Add((byte)3);
+            dtList.Add(3);
 
             dtList.AddRange(ConvertIntToBCD(dtToConvert.Hour, 1)); // saat(24 saat)
             dtList.AddRange(ConvertIntToBCD(dtToConvert.Minute, 1)); // dakika
@@ -105,12 +105,12 @@ namespace IntegrationCore
 
             if (len > 255)
             {
-                lenList.Add((byte)0x82);
+                lenList.Add(0x82);
 
             }
             else if (len > 127)
             {
-                lenList.Add((byte)0x81);
+                lenList.Add(0x81);
             }
             //else normal bir alan, bir şey eklemiyor
             lenList.AddRange(HexToByteArray(len));
@@ -166,7 +166,7 @@ namespace IntegrationCore
             for (int i = 0; i < len; i++)
             {
                 int bcdToNormal = bytesBCD[i + offset];
-                bcdToNormal = (int)(bcdToNormal / 16) * 10 + (bcdToNormal % 16);
+                bcdToNormal = bcdToNormal / 16 * 10 + (bcdToNormal % 16);
                 ret = ret * 100 + bcdToNormal;
             }
             return ret;
@@ -179,7 +179,7 @@ namespace IntegrationCore
             for (int i = 0; i < len; i++)
             {
                 int bcdToNormal = data[i + index];
-                bcdToNormal = (int)(bcdToNormal / 16) * 10 + (bcdToNormal % 16);
+                bcdToNormal = bcdToNormal / 16 * 10 + (bcdToNormal % 16);
                 ret = ret * 100 + bcdToNormal;
             }
             ret = ret / (int)(System.Math.Pow(10, decCount));
@@ -193,7 +193,7 @@ namespace IntegrationCore
             for (int i = 0; i < len; i++)
             {
                 int bcdToNormal = bytesBCD[i + offset];
-                bcdToNormal = (int)(bcdToNormal / 16) * 10 + (bcdToNormal % 16);
+                bcdToNormal = bcdToNormal / 16 * 10 + (bcdToNormal % 16);
                 ret += string.Format("{0:D2}", bcdToNormal);
             }
             return ret;
@@ -255,12 +255,12 @@ namespace IntegrationCore
             int i = 0;
             do
             {
-                uint val = (uint)(remain % 100);
-                val = (uint)((int)(val / 10) * 16 + (val % 10));
+                uint val = remain % 100;
+                val = val / 10 * 16 + (val % 10);
 
                 bcdNum.Insert(0, (byte)val);
 
-                remain = (uint)(remain / 100);
+                remain = remain / 100;
                 i++;
             }
             while (i < bcdLen);
@@ -276,7 +276,7 @@ namespace IntegrationCore
             do
             {
                 uint val = (uint)(remain % 100);
-                val = (uint)((int)(val / 10) * 16 + (val % 10));
+                val = val / 10 * 16 + (val % 10);
 
                 bcdNum.Insert(0, (byte)val);
 
@@ -296,7 +296,7 @@ namespace IntegrationCore
             do
             {
                 uint val = remain % 100u;
-                val = (uint)((int)(val / 10) * 16 + (val % 10));
+                val = val / 10 * 16 + (val % 10);
 
                 bcdNum.Insert(0, (byte)val);
 
@@ -317,7 +317,7 @@ namespace IntegrationCore
                 i = bcdNum.Count;
                 for (; i < bcdLen; i++)
                 {
-                    bcdNum.Insert(0, (byte)0);
+                    bcdNum.Insert(0, 0);
                 }
             }
 
@@ -334,16 +334,16 @@ namespace IntegrationCore
             outIndex = offset;
             switch (msgBytes[offset])
             {
-                case (byte)0x81:
-                    tLen = (int)msgBytes[outIndex + 1];
+                case 0x81:
+                    tLen = msgBytes[outIndex + 1];
                     outIndex = outIndex + 2;
                     break;
-                case (byte)0x82:
-                    tLen = (int)msgBytes[outIndex + 1] * 256 + msgBytes[outIndex + 2];
+                case 0x82:
+                    tLen = msgBytes[outIndex + 1] * 256 + msgBytes[outIndex + 2];
                     outIndex = outIndex + 3;
                     break;
                 default:
-                    tLen = (int)msgBytes[outIndex];
+                    tLen = msgBytes[outIndex];
                     outIndex = outIndex + 1;
                     break;
             }
@@ -358,7 +358,6 @@ namespace IntegrationCore
             {
                 result += string.Format("{0:X2}", bytesArr[i]);
             }
-            result = result ?? "";
             return result;
         }
 
