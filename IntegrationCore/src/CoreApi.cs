@@ -396,7 +396,7 @@ namespace IntegrationCore
             settingData.BlockNumber = 1;
             // Products are sent 25 per block, rounded up: 60 products give 3 blocks. An empty list
             // still sends one block so the settings themselves go through.
-            settingData.BlockCount = (settingData.Products.Count / 25) + ((settingData.Products.Count % 25) > 0 ? 1 : 0);
+            settingData.BlockCount = (settingData.Products.Count / FCRRequest.PRODUCTS_PER_BLOCK) + ((settingData.Products.Count % FCRRequest.PRODUCTS_PER_BLOCK) > 0 ? 1 : 0);
 
             if (settingData.BlockCount == 0)
             {

@@ -12,7 +12,7 @@ namespace IntegrationCore
         /// </summary>
         internal static bool OldCrSaleMode = false;
 
-        private const int PRODUCTS_PER_BLOCK = 25;
+        internal const int PRODUCTS_PER_BLOCK = 25;
         private const int OLD_PLU_NAME_LENGTH = 20;
         private const int OLD_SECTION_NAME_LENGTH = 11;
 
